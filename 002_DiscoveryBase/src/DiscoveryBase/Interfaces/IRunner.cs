@@ -1,0 +1,8 @@
+namespace DiscoveryBase.Interfaces
+{
+    public interface IRunner
+    {
+        int run();
+        void setArgs(string[] args);
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace IBM.StaticAnalyzer.DiscoveryBase
+{
+    public interface IWriter
+    {
+        void write(List<TargetData> targets);
+    }
+}

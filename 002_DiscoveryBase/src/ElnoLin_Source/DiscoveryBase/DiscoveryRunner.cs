@@ -1,0 +1,38 @@
+using DiscoveryBase.Interfaces;
+
+namespace IBM.StaticAnalyzer.DiscoveryBase
+{
+    public class DiscoveryRunner : IRunner
+    {            
+        public DiscoveryRunner(IWriter writer, IReaderFactory factory)
+        {
+            m_writer = writer;
+            m_factory = factory;
+            m_items = new string[0];
+        }
+
+        int IRunner.run()
+        {
+            foreach(string item in m_items)
+            {
+                IReader reader = m_factory.getReader(item);
+                if(reader != null)
+                {
+                    m_writer.write(reader.getData());
+                }
+            }
+
+            IBM.StaticAnalyzer.DiscoveryBase.Logging.LogManager.Instance.shutdown();
+            return 0;
+        }
+
+        void IRunner.setArgs(string[] args)
+        {
+            m_items = args;
+        }
+
+        private IWriter m_writer;
+        private IReaderFactory m_factory;
+        private string[] m_items;
+    }
+}
