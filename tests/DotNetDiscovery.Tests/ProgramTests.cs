@@ -8,7 +8,7 @@ namespace DotNetDiscovery.Tests {
 
     [Fact]
     public void assemblyGivesItsRecord() {
-      string dll = typeof(IBM.StaticAnalyzer.DiscoveryBase.TargetData).Assembly.Location;
+      string dll = Path.Combine(Run.m_bin, "DiscoveryBase.dll");
       string output = Run.main(0, dll);
       Assert.StartsWith("target=" + dll + "\nassembly=true\nframework_version=v4.0.30319\nmissing_references=\n", output);
       Assert.Contains("IBM.StaticAnalyzer.DiscoveryBase.Logging;", output);
@@ -17,7 +17,7 @@ namespace DotNetDiscovery.Tests {
 
     [Fact]
     public void fileThatIsNoAssemblyGivesFalse() {
-      string file = Path.Combine(Run.folder("a.dll", "text"), "a.dll");
+      string file = Path.Combine(Run.folder(null, "a.dll", "text"), "a.dll");
       Assert.Equal("target=" + file + "\nassembly=false\nEOF\n", Run.main(0, file));
     }
 
@@ -30,7 +30,7 @@ namespace DotNetDiscovery.Tests {
     public void vsCheckerAnswersFromTheRegistry() {
       const string key = "SOFTWARE\\Microsoft\\DevDiv\\VS\\Servicing\\16.0";
       Registry.LocalMachine.DeleteSubKeyTree(key, false);
-      Run.main(-1, "-vscheck");
+      Run.main(255, "-vscheck");
       Registry.LocalMachine.CreateSubKey(key).Close();
       try {
         Run.main(0, "-vscheck");

@@ -1,29 +1,50 @@
 using System;
+using System.Diagnostics;
 using System.IO;
-using IBM.StaticAnalyzer.DotNetDiscovery;
+using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace DotNetDiscovery.Tests {
 
-  /// <summary>Runs the program as a user does and keeps what it prints.</summary>
+  /// <summary>Runs the program as a user does, and makes the folders it is run on.</summary>
   static class Run {
 
+    public static readonly string m_bin = AppDomain.CurrentDomain.BaseDirectory;
+
     public static string main(int expected, params string[] args) {
-      TextWriter stdout = Console.Out;
-      StringWriter output = new StringWriter();
-      Console.SetOut(output);
-      try {
-        Assert.Equal(expected, Program.Main(args));
-      } finally {
-        Console.SetOut(stdout);
-      }
-      return output.ToString().Replace("\r", string.Empty);
+      return main(expected, out string errors, args);
     }
 
-    public static string folder(params string[] files) {
+    public static string main(int expected, out string errors, params string[] args) {
+      ProcessStartInfo info = new ProcessStartInfo("mono", "DotNetDiscovery.exe " + string.Join(" ", args.Select(arg => "\"" + arg + "\""))) {
+        UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = m_bin
+      };
+      // dotnet test hands its own MSBuild settings down; a user's shell has none of them
+      foreach (string key in info.Environment.Keys.Where(key => key.ToUpper().Contains("MSBUILD")).ToList()) {
+        info.Environment.Remove(key);
+      }
+      using (Process process = Process.Start(info)) {
+        Task<string> stderr = process.StandardError.ReadToEndAsync();
+        string output = process.StandardOutput.ReadToEnd();
+        process.WaitForExit();
+        errors = stderr.Result;
+        Assert.True(expected == process.ExitCode, "exit code " + process.ExitCode + "\n" + output + errors);
+        return output;
+      }
+    }
+
+    /// <summary>A new temporary folder holding a copy of data/NAME (if given) and the files given as path, text pairs.</summary>
+    public static string folder(string data, params string[] files) {
       string dir = Path.Combine(Path.GetTempPath(), "dnd-" + Guid.NewGuid().ToString("N").Substring(0, 8));
+      if (data != null) {
+        string source = Path.Combine(m_bin, "data", data);
+        foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories)) {
+          files = files.Concat(new[] { file.Substring(source.Length + 1), File.ReadAllText(file) }).ToArray();
+        }
+      }
       for (int i = 0; i < files.Length; i += 2) {
         string path = Path.Combine(dir, files[i]);
         Directory.CreateDirectory(Path.GetDirectoryName(path));

@@ -72,6 +72,7 @@ namespace IBM.StaticAnalyzer.DotNetDiscovery.Providers {
       List<string> reference_list = new List<string>();
       var project_instance = m_project.CreateProjectInstance();
       project_instance.SetProperty(CONTINUE_ON_ERROR, "true");
+      project_instance.SetProperty("BuildProjectReferences", SABuildManager.Instance.ShouldBuild.ToString());
       project_instance.Build(RESOLVE_REFERENCES, new HashSet<Microsoft.Build.Framework.ILogger>());
 
       foreach (var item in project_instance.GetItems(REFERENCE_PATH)) {

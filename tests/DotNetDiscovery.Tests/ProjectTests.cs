@@ -1,0 +1,46 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace DotNetDiscovery.Tests {
+
+  public class ProjectTests {
+
+    [Fact]
+    public void projectIsBuiltWithItsReferences() {
+      string dir = Run.folder("classic");
+      string exe = dir + "/App/bin/Debug/App.exe";
+      string output = Run.main(0, dir + "/App/App.csproj");
+      Assert.StartsWith("target=App\noutput=" + exe + "\nframework_version=v4.5\nreferences=", output);
+      Assert.Contains("/usr/lib/mono/4.5-api/System.dll;", output);
+      Assert.Contains(";" + dir + "/Lib/bin/Debug/Lib.dll;\n", output);
+      Assert.Contains("\nsources=Program.cs;\noutput_assembly=" + exe + "\nconfiguration=Debug\nplatform=AnyCPU\n"
+        + "configurations=Debug;Release\nplatforms=AnyCPU\nproject_file=" + dir + "/App/App.csproj\nEOF\n", output);
+      Assert.True(File.Exists(exe));
+    }
+
+    [Fact]
+    public void configurationIsChosenOrFallsBackWithAWarning() {
+      string lib = Run.folder("classic") + "/Lib/Lib.csproj";
+      Assert.Contains("/Lib/bin/Release/Lib.dll\n", Run.main(0, "-config", "Release^|AnyCPU", lib));
+      string output = Run.main(0, out string errors, "-config", "Staging^|AnyCPU", lib);
+      Assert.Contains("/Lib/bin/Debug/Lib.dll\n", output);
+      Assert.Contains("WARNING: The configuration Staging is not in the project Lib; using Debug instead.", errors);
+    }
+
+    [Fact]
+    public void nothingIsBuiltWhenAsked() {
+      string dir = Run.folder("classic");
+      Assert.Contains("output=" + dir + "/App/bin/Debug/App.exe\n", Run.main(0, "-nobuild", dir + "/App/App.csproj"));
+      Assert.Empty(Directory.GetFiles(dir, "*.*", SearchOption.AllDirectories).Where(file => !file.EndsWith("proj") && !file.EndsWith(".cs")));
+    }
+
+    [Fact]
+    public void projectThatCannotLoadEndsInAnError() {
+      string bad = Run.folder(null, "Bad.csproj", "<Project") + "/Bad.csproj";
+      Run.main(1, out string errors, bad);
+      Assert.Contains("ERROR: Error loading the project " + bad, errors);
+      Assert.Contains("ERROR: The project could not be loaded.", errors);
+    }
+  }
+}

@@ -1,0 +1,1 @@
+namespace Lib { public class Greeter { public static string Hello() { return "hello"; } } }
