@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using Xunit;
 
 namespace DotNetDiscovery.Tests {
@@ -32,7 +31,7 @@ namespace DotNetDiscovery.Tests {
     public void nothingIsBuiltWhenAsked() {
       string dir = Run.folder("classic");
       Assert.Contains("output=" + dir + "/App/bin/Debug/App.exe\n", Run.main(0, "-nobuild", dir + "/App/App.csproj"));
-      Assert.Empty(Directory.GetFiles(dir, "*.*", SearchOption.AllDirectories).Where(file => !file.EndsWith("proj") && !file.EndsWith(".cs")));
+      Assert.DoesNotContain(Directory.GetFiles(dir, "*.*", SearchOption.AllDirectories), file => !file.EndsWith("proj") && !file.EndsWith(".cs"));
     }
 
     [Fact]

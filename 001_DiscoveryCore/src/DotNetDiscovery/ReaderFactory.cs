@@ -17,6 +17,9 @@ namespace IBM.StaticAnalyzer.DotNetDiscovery {
         case CS_PROJ_EXT:
         case VB_PROJ_EXT:
           return new ProjectReader(new MSBuildProjectProvider(item));
+        case CPP_PROJ_EXT:
+        case CPP_PROJ_EXT2:
+          return new CppProjectReader(new MSBuildCppProjectProvider(item));
         case DLL_EXT:
         case EXE_EXT:
           return new AssemblyReader(item);

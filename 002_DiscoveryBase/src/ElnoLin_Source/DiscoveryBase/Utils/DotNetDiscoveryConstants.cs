@@ -78,6 +78,9 @@ namespace IBM.StaticAnalyzer.DiscoveryBase
         public static string ASSEMBLY_NAME = "AssemblyName";
         public static string AVAILABLEPLATFORMS = "AvailablePlatforms";
         public static string BIN = "bin";
+        public static string CHARACTER_SET = "CharacterSet";
+        public static string CHARACTER_SET_MULTIBYTE = "MultiByte";
+        public static string CHARACTER_SET_UNICODE = "Unicode";
         public static string CLR_SUPPORT = "CLRSupport";
         public static string COMPILE = "Compile";
         public static string CONFIGURATION = "Configuration";

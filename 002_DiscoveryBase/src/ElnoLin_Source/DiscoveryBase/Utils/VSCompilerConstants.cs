@@ -38,6 +38,7 @@ namespace IBM.StaticAnalyzer.DiscoveryBase
 
         public const string COMPILE_AS = "CompileAs";
         public const string COMPILE_AS_C = "compileAsC";
+        public const string COMPILE_AS_C_VCXPROJ = "CompileAsC";
         public const string COMPILE_AS_CPP = "CompileAsCpp";
         public const string COMPILE_AS_CPLUSPLUS = "compileAsCPlusPlus";
         public const string COMPILE_AS_DEFAULT = "compileAsDefault";

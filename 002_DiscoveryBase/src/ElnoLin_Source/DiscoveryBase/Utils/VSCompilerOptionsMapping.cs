@@ -52,6 +52,7 @@ namespace IBM.StaticAnalyzer.DiscoveryBase
             switch (value)
             {
                 case COMPILE_AS_C:
+                case COMPILE_AS_C_VCXPROJ:
                     return OPT_TC;
                 case COMPILE_AS_CPP:
                 case COMPILE_AS_CPLUSPLUS:
@@ -99,7 +100,7 @@ namespace IBM.StaticAnalyzer.DiscoveryBase
 
         private static string getDefaultCharIsUnsigned(string value)
         {
-            if (!value.Equals(bool.TrueString))
+            if (!value.Equals(bool.TrueString, StringComparison.OrdinalIgnoreCase))
             {
                 return string.Empty;
             }
