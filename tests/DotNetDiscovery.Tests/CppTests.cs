@@ -9,7 +9,7 @@ namespace DotNetDiscovery.Tests {
 
     [Fact]
     public void nativeProjectGivesTheSettingsOfItsConfiguration() {
-      string project = Run.folder("cpp") + "/Native.vcxproj";
+      string project = Run.data() + "/cpp/Native.vcxproj";
       Assert.Equal("target=Native\nproject_file=" + project + "\ncompiler_opts=/Zp4 /TP /J /std:c++17 /FI pch.h /FI config.h /bigobj \n"
         + "macros=WIN32;_DEBUG;_MT;_DLL;UNICODE;_UNICODE;\ninclude_paths=include;..\\common;C:\\sdk\\include;\n"
         + "sources=src/main.cpp;src/util.c;\nheaders=include/util.h;\nvs_version=14.3\nconfiguration=Debug\nplatform=Win32\n"
@@ -23,7 +23,7 @@ namespace DotNetDiscovery.Tests {
 
     [Fact]
     public void managedProjectTakesTheDotNetPath() {
-      string project = Run.folder(null, "Managed.vcxproj", "<Project xmlns='http://schemas.microsoft.com/developer/msbuild/2003'>"
+      string project = Run.folder("Managed.vcxproj", "<Project xmlns='http://schemas.microsoft.com/developer/msbuild/2003'>"
         + "<PropertyGroup><CLRSupport>true</CLRSupport><TargetFrameworkVersion>v4.8</TargetFrameworkVersion></PropertyGroup>"
         + "<Import Project='$(VCTargetsPath)Microsoft.Cpp.Default.props' /><ItemGroup><ClCompile Include='a.cpp' /></ItemGroup>"
         + "<Import Project='$(VCTargetsPath)Microsoft.Cpp.targets' /></Project>") + "/Managed.vcxproj";

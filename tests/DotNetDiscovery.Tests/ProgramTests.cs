@@ -17,7 +17,7 @@ namespace DotNetDiscovery.Tests {
 
     [Fact]
     public void fileThatIsNoAssemblyGivesFalse() {
-      string file = Path.Combine(Run.folder(null, "a.dll", "text"), "a.dll");
+      string file = Path.Combine(Run.folder("a.dll", "text"), "a.dll");
       Assert.Equal("target=" + file + "\nassembly=false\nEOF\n", Run.main(0, file));
     }
 

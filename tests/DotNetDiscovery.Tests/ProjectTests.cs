@@ -7,7 +7,7 @@ namespace DotNetDiscovery.Tests {
 
     [Fact]
     public void projectIsBuiltWithItsReferences() {
-      string dir = Run.folder("classic");
+      string dir = Run.data() + "/classic";
       string exe = dir + "/App/bin/Debug/App.exe";
       string output = Run.main(0, dir + "/App/App.csproj");
       Assert.StartsWith("target=App\noutput=" + exe + "\nframework_version=v4.5\nreferences=", output);
@@ -20,7 +20,7 @@ namespace DotNetDiscovery.Tests {
 
     [Fact]
     public void configurationIsChosenOrFallsBackWithAWarning() {
-      string lib = Run.folder("classic") + "/Lib/Lib.csproj";
+      string lib = Run.data() + "/classic/Lib/Lib.csproj";
       Assert.Contains("/Lib/bin/Release/Lib.dll\n", Run.main(0, "-config", "Release^|AnyCPU", lib));
       string output = Run.main(0, out string errors, "-config", "Staging^|AnyCPU", lib);
       Assert.Contains("/Lib/bin/Debug/Lib.dll\n", output);
@@ -29,14 +29,23 @@ namespace DotNetDiscovery.Tests {
 
     [Fact]
     public void nothingIsBuiltWhenAsked() {
-      string dir = Run.folder("classic");
+      string dir = Run.data() + "/classic";
       Assert.Contains("output=" + dir + "/App/bin/Debug/App.exe\n", Run.main(0, "-nobuild", dir + "/App/App.csproj"));
       Assert.DoesNotContain(Directory.GetFiles(dir, "*.*", SearchOption.AllDirectories), file => !file.EndsWith("proj") && !file.EndsWith(".cs"));
     }
 
     [Fact]
+    public void webApplicationIsBuiltThenPrecompiledIntoItsBinFolder() {
+      string dir = Run.data();
+      string output = Run.main(0, "-precompiledir", dir + "/pre", dir + "/web/WebApp.csproj");
+      Assert.StartsWith("target=WebApp\noutput=" + dir + "/pre/WebApp/bin\n", output);
+      Assert.Contains("\nsources=Default.aspx.cs;\noutput_assembly=" + dir + "/web/bin/WebApp.dll\n", output);
+      Assert.True(File.Exists(dir + "/web/bin/WebApp.dll"));
+    }
+
+    [Fact]
     public void projectThatCannotLoadEndsInAnError() {
-      string bad = Run.folder(null, "Bad.csproj", "<Project") + "/Bad.csproj";
+      string bad = Run.folder("Bad.csproj", "<Project") + "/Bad.csproj";
       Run.main(1, out string errors, bad);
       Assert.Contains("ERROR: Error loading the project " + bad, errors);
       Assert.Contains("ERROR: The project could not be loaded.", errors);

@@ -36,15 +36,15 @@ namespace DotNetDiscovery.Tests {
       }
     }
 
-    /// <summary>A new temporary folder holding a copy of data/NAME (if given) and the files given as path, text pairs.</summary>
-    public static string folder(string data, params string[] files) {
+    /// <summary>A new temporary folder holding a copy of the tests' data folder.</summary>
+    public static string data() {
+      string source = Path.Combine(m_bin, "data");
+      return folder(Directory.GetFiles(source, "*", SearchOption.AllDirectories).SelectMany(file => new[] { file.Substring(source.Length + 1), File.ReadAllText(file) }).ToArray());
+    }
+
+    /// <summary>A new temporary folder holding the files given as path, text pairs.</summary>
+    public static string folder(params string[] files) {
       string dir = Path.Combine(Path.GetTempPath(), "dnd-" + Guid.NewGuid().ToString("N").Substring(0, 8));
-      if (data != null) {
-        string source = Path.Combine(m_bin, "data", data);
-        foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories)) {
-          files = files.Concat(new[] { file.Substring(source.Length + 1), File.ReadAllText(file) }).ToArray();
-        }
-      }
       for (int i = 0; i < files.Length; i += 2) {
         string path = Path.Combine(dir, files[i]);
         Directory.CreateDirectory(Path.GetDirectoryName(path));

@@ -24,7 +24,7 @@ namespace IBM.StaticAnalyzer.DotNetDiscovery {
         case EXE_EXT:
           return new AssemblyReader(item);
       }
-      return null;
+      return MSBuildWebSiteProvider.isWebSite(item) ? new WebSiteReader(new MSBuildWebSiteProvider(item)) : null;
     }
   }
 }

@@ -1,0 +1,2 @@
+<%@ Page Language="C#" CodeFile="Default.aspx.cs" Inherits="Home" %>
+<html><body>hi</body></html>
