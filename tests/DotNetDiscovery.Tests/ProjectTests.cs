@@ -44,6 +44,15 @@ namespace DotNetDiscovery.Tests {
     }
 
     [Fact]
+    public void sdkStyleProjectIsEvaluatedAndPublishedToTheOutput() {
+      string dir = Run.folder("Core/Core.csproj", "<Project Sdk='Microsoft.NET.Sdk'><PropertyGroup><OutputType>Exe</OutputType>"
+        + "<TargetFramework>net10.0</TargetFramework></PropertyGroup></Project>", "Core/Program.cs", "System.Console.WriteLine(1);");
+      string output = Run.main(0, "-precompiledir", dir + "/pub", dir + "/Core/Core.csproj");
+      Assert.StartsWith("target=Core\noutput=" + dir + "/pub/Core/Core.dll\nframework_version=v10.0\n", output);
+      Assert.Contains("\nsources=Program.cs;\n", output);
+    }
+
+    [Fact]
     public void projectThatCannotLoadEndsInAnError() {
       string bad = Run.folder("Bad.csproj", "<Project") + "/Bad.csproj";
       Run.main(1, out string errors, bad);

@@ -13,6 +13,8 @@ namespace DotNetDiscovery.Tests {
   static class Run {
 
     public static readonly string m_bin = AppDomain.CurrentDomain.BaseDirectory;
+    // the program as the README runs it, from DotNetDiscovery's own output folder
+    static readonly string m_program = m_bin.Replace("tests/DotNetDiscovery.Tests", "001_DiscoveryCore");
 
     public static string main(int expected, params string[] args) {
       return main(expected, out string errors, args);
@@ -20,7 +22,7 @@ namespace DotNetDiscovery.Tests {
 
     public static string main(int expected, out string errors, params string[] args) {
       ProcessStartInfo info = new ProcessStartInfo("mono", "DotNetDiscovery.exe " + string.Join(" ", args.Select(arg => "\"" + arg + "\""))) {
-        UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = m_bin
+        UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = m_program
       };
       // dotnet test hands its own MSBuild settings down; a user's shell has none of them
       foreach (string key in info.Environment.Keys.Where(key => key.ToUpper().Contains("MSBUILD")).ToList()) {
