@@ -41,6 +41,7 @@ namespace DotNetDiscovery.Tests {
       Assert.StartsWith("target=WebApp\noutput=" + dir + "/pre/WebApp/bin\n", output);
       Assert.Contains("\nsources=Default.aspx.cs;\noutput_assembly=" + dir + "/web/bin/WebApp.dll\n", output);
       Assert.True(File.Exists(dir + "/web/bin/WebApp.dll"));
+      Assert.StartsWith("target=WebApp\noutput=" + dir + "/web/bin/WebApp.dll\n", Run.main(0, "-noprecompile", dir + "/web/WebApp.csproj"));
     }
 
     [Fact]
