@@ -15,7 +15,7 @@ namespace DotNetDiscovery.Tests {
         + "sources=src/main.cpp;src/util.c;\nheaders=include/util.h;\nvs_version=14.3\nconfiguration=Debug\nplatform=Win32\n"
         + "configurations=Debug;Release\nplatforms=Win32;x64\nplatform_architecture=32\nintermediate_output_path=Debug/\nEOF\n", Run.main(0, project));
 
-      string output = Run.main(0, "-config", "Release^|x64", project);
+      string output = Run.main(0, "-config", "Release|x64", project);
       Assert.Contains("\ncompiler_opts=/TC /std:c++20 \nmacros=NDEBUG;_MT;_MBCS;\ninclude_paths=\n", output);
       Assert.Contains("\nvs_version=14.2\nconfiguration=Release\nplatform=x64\n", output);
       Assert.Contains("\nplatform_architecture=64\nintermediate_output_path=x64/Release/\n", output);

@@ -79,7 +79,7 @@ namespace IBM.StaticAnalyzer.DotNetDiscovery.Managers {
 
     public void setBuildConfig(string configuration) {
       if (configuration != null) {
-        string[] bc = { "^|" };
+        string[] bc = { PIPE };
         string[] bclist = configuration.Split(bc, 2, StringSplitOptions.RemoveEmptyEntries);
         if (bclist.Length == 2) {
           m_config = bclist[0].Contains("^") ? bclist[0].Replace("^",string.Empty)  : bclist[0];
