@@ -20,8 +20,8 @@ namespace IBM.StaticAnalyzer.DotNetDiscovery.Providers {
 
     string ICppProjectProvider.getCompilerOptions() {
       Dictionary<string, string> settings = new Dictionary<string, string>();
-      ProjectItemDefinition definition;
-      if (getProject().ItemDefinitions.TryGetValue(CLCOMPILE, out definition)) {
+      ProjectItemDefinition definition = getClCompileDefinition();
+      if (definition != null) {
         foreach (ProjectMetadata metadata in definition.Metadata) {
           settings[metadata.Name] = metadata.EvaluatedValue;
         }
@@ -38,10 +38,11 @@ namespace IBM.StaticAnalyzer.DotNetDiscovery.Providers {
       if (runtime_library.EndsWith(RUNTIME_LIBRARY_DLL, StringComparison.OrdinalIgnoreCase)) {
         macros.Add(RUNTIME_LIBRARY_DLL_MACRO);
       }
-      if (getProperty(CHARACTER_SET).Equals(CHARACTER_SET_UNICODE)) {
+      string character_set = getProperty(CHARACTER_SET);
+      if (character_set.Equals(CHARACTER_SET_UNICODE)) {
         macros.Add(UNICODE);
         macros.Add(_UNICODE);
-      } else if (getProperty(CHARACTER_SET).Equals(CHARACTER_SET_MULTIBYTE)) {
+      } else if (character_set.Equals(CHARACTER_SET_MULTIBYTE)) {
         macros.Add(MULTIBYTE_CHARSET);
       }
       return convertToString(macros);
@@ -80,15 +81,16 @@ namespace IBM.StaticAnalyzer.DotNetDiscovery.Providers {
     #region Private Methods
 
     /// <summary>
-    /// A ClCompile setting of the project's item definitions
+    /// The ClCompile settings of the project's item definitions, null when it has none
     /// </summary>
-    private string getSetting(string name) {
+    private ProjectItemDefinition getClCompileDefinition() {
       ProjectItemDefinition definition;
-      return getProject().ItemDefinitions.TryGetValue(CLCOMPILE, out definition) ? definition.GetMetadataValue(name) : string.Empty;
+      return getProject().ItemDefinitions.TryGetValue(CLCOMPILE, out definition) ? definition : null;
     }
 
-    private string getItems(string type) {
-      return convertToString(getProject().GetItems(type).Select(item => item.EvaluatedInclude.Replace(BACKSLASH, FWDSLASH)).ToList());
+    private string getSetting(string name) {
+      ProjectItemDefinition definition = getClCompileDefinition();
+      return definition != null ? definition.GetMetadataValue(name) : string.Empty;
     }
 
     private static List<string> split(string list) {

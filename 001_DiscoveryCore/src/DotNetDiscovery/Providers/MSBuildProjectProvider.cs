@@ -95,13 +95,7 @@ namespace IBM.StaticAnalyzer.DotNetDiscovery.Providers {
     }
 
     string IProjectProvider.getSources() {
-      List<string> source_list = new List<string>();
-
-      foreach (var item in m_project.GetItems(COMPILE)) {
-        source_list.Add(item.EvaluatedInclude.Replace(BACKSLASH, FWDSLASH));
-      }
-
-      return convertToString(source_list);
+      return getItems(COMPILE);
     }
 
     string IProjectProvider.getPlatform() {
@@ -156,6 +150,16 @@ namespace IBM.StaticAnalyzer.DotNetDiscovery.Providers {
 
     protected string getProperty(string property) {
       return m_project.GetPropertyValue(property);
+    }
+
+    protected string getItems(string type) {
+      List<string> item_list = new List<string>();
+
+      foreach (var item in m_project.GetItems(type)) {
+        item_list.Add(item.EvaluatedInclude.Replace(BACKSLASH, FWDSLASH));
+      }
+
+      return convertToString(item_list);
     }
 
     #endregion Protected Methods
