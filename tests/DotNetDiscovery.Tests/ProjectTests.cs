@@ -9,12 +9,13 @@ namespace DotNetDiscovery.Tests {
     public void projectIsBuiltWithItsReferences() {
       string dir = Run.data() + "/classic";
       string exe = dir + "/App/bin/Debug/App.exe";
-      string output = Run.main(0, dir + "/App/App.csproj");
+      string output = Run.main(0, dir + "/App/App.csproj", dir + "/Lib/Lib.csproj");
       Assert.StartsWith("target=App\noutput=" + exe + "\nframework_version=v4.5\nreferences=", output);
       Assert.Contains("/usr/lib/mono/4.5-api/System.dll;", output);
       Assert.Contains(";" + dir + "/Lib/bin/Debug/Lib.dll;\n", output);
       Assert.Contains("\nsources=Program.cs;\noutput_assembly=" + exe + "\nconfiguration=Debug\nplatform=AnyCPU\n"
-        + "configurations=Debug;Release\nplatforms=AnyCPU\nproject_file=" + dir + "/App/App.csproj\nEOF\n", output);
+        + "configurations=Debug;Release\nplatforms=AnyCPU\nproject_file=" + dir + "/App/App.csproj\nEOF\ntarget=Lib\n", output);
+      Assert.EndsWith("\nproject_file=" + dir + "/Lib/Lib.csproj\nEOF\n", output);
       Assert.True(File.Exists(exe));
     }
 

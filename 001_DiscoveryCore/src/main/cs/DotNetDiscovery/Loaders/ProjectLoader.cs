@@ -141,7 +141,7 @@ namespace IBM.StaticAnalyzer.DotNetDiscovery.Loaders
                 else
                 {
                     LogManager.Instance.log(new Message(MessageType.INFO, Messages.GetString("solution.project.load.failed", m_project_file)));
-                    m_project = new Project(m_project_file);
+                    m_project = ProjectCollection.GlobalProjectCollection.LoadProject(m_project_file, toolsVersion);
                 }
 
                 setConfig();
