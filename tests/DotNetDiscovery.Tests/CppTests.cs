@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using IBM.StaticAnalyzer.DiscoveryBase;
 using Xunit;
@@ -16,7 +17,7 @@ namespace DotNetDiscovery.Tests {
         + "configurations=Debug;Release\nplatforms=Win32;x64\nplatform_architecture=32\nintermediate_output_path=Debug/\nEOF\n", Run.main(0, project));
 
       string output = Run.main(0, "-config", "Release|x64", project);
-      Assert.Contains("\ncompiler_opts=/TC /std:c++20 \nmacros=NDEBUG;_MT;_MBCS;\ninclude_paths=\n", output);
+      Assert.Contains("\ncompiler_opts=/TC /std:c++20 \nmacros=NDEBUG;_MT;_MBCS;\ninclude_paths=inc;" + Path.GetDirectoryName(project) + "/third\\zlib;\n", output);
       Assert.Contains("\nvs_version=14.2\nconfiguration=Release\nplatform=x64\n", output);
       Assert.Contains("\nplatform_architecture=64\nintermediate_output_path=x64/Release/\n", output);
     }
@@ -24,11 +25,13 @@ namespace DotNetDiscovery.Tests {
     [Fact]
     public void managedProjectTakesTheDotNetPath() {
       string project = Run.folder("Managed.vcxproj", "<Project xmlns='http://schemas.microsoft.com/developer/msbuild/2003'>"
-        + "<PropertyGroup><CLRSupport>true</CLRSupport><TargetFrameworkVersion>v4.8</TargetFrameworkVersion></PropertyGroup>"
-        + "<Import Project='$(VCTargetsPath)Microsoft.Cpp.Default.props' /><ItemGroup><ClCompile Include='a.cpp' /></ItemGroup>"
+        + "<PropertyGroup><CLRSupport>true</CLRSupport><TargetFrameworkVersion>v4.8</TargetFrameworkVersion>"
+        + "<ConfigurationType>DynamicLibrary</ConfigurationType></PropertyGroup><Import Project='$(VCTargetsPath)Microsoft.Cpp.Default.props' />"
+        + "<ItemGroup><ClCompile Include='a.cpp' /><Reference Include='System.Xml' /></ItemGroup>"
         + "<Import Project='$(VCTargetsPath)Microsoft.Cpp.targets' /></Project>") + "/Managed.vcxproj";
       string output = Run.main(0, project);
-      Assert.Contains("\nframework_version=v4.8\nreferences=\nsources=a.cpp;\n", output);
+      Assert.StartsWith("target=Managed\noutput=" + Path.GetDirectoryName(project) + "/Debug/Managed.dll\nframework_version=v4.8\nreferences=", output);
+      Assert.Contains("/usr/lib/mono/4.8-api/System.Xml.dll;\nsources=a.cpp;\n", output);
       Assert.DoesNotContain("compiler_opts", output);
     }
 
