@@ -52,6 +52,7 @@ namespace DotNetDiscovery.Tests {
       string output = Run.main(0, "-precompiledir", dir + "/pub", dir + "/Core/Core.csproj");
       Assert.StartsWith("target=Core\noutput=" + dir + "/pub/Core/Core.dll\nframework_version=v10.0\n", output);
       Assert.Contains("\nsources=Program.cs;\n", output);
+      Assert.True(File.Exists(dir + "/pub/Core/Core.dll"));
     }
 
     [Fact]
