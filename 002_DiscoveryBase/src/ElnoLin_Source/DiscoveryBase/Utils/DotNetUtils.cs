@@ -96,7 +96,7 @@ namespace IBM.StaticAnalyzer.DiscoveryBase
         {
             try
             {
-                AssemblyCompanyAttribute company = typeof(DotNetUtils).Assembly.GetCustomAttributes(typeof(AssemblyCompanyAttribute), false)[0] as AssemblyCompanyAttribute;
+                AssemblyCompanyAttribute company = typeof(DotNetUtils).Assembly.GetCustomAttributes(typeof(AssemblyCompanyAttribute), false).FirstOrDefault() as AssemblyCompanyAttribute;
                 return company.Company.Equals("ALDADEX");
             }
             catch (NullReferenceException e)
