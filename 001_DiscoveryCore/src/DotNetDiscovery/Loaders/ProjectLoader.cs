@@ -126,10 +126,10 @@ namespace IBM.StaticAnalyzer.DotNetDiscovery.Loaders
                         if (toolsVersion != null)
                         {
                             var globalProperties = new System.Collections.Generic.Dictionary<string, string>();
-                            var vsToolsPath = solution.GetPropertyValue("MSBuildExtensionsPath") + "\\Microsoft\\VisualStudio\\v" + toolsVersion;
-                            globalProperties.Add("VSToolsPath", vsToolsPath);
-                            globalProperties.Add("_SolutionProjectToolsVersion", toolsVersion);
-                            globalProperties.Add("_SolutionProjectCacheVersion", toolsVersion);
+                            var vsToolsPath = solution.GetPropertyValue(DotNetDiscoveryConstants.MSBUILD_EXTENSIONS_PATH) + "\\Microsoft\\VisualStudio\\v" + toolsVersion;
+                            globalProperties.Add(DotNetDiscoveryConstants.VS_TOOLS_PATH, vsToolsPath);
+                            globalProperties.Add(DotNetDiscoveryConstants.SOLUTION_PROJECT_TOOLS_VERSION, toolsVersion);
+                            globalProperties.Add(DotNetDiscoveryConstants.SOLUTION_PROJECT_CACHE_VERSION, toolsVersion);
                             m_project = solution.ProjectCollection.LoadProject(m_project_file, globalProperties, toolsVersion);
                         }
                         else

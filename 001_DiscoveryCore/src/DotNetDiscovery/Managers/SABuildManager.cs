@@ -197,12 +197,12 @@ namespace IBM.StaticAnalyzer.DotNetDiscovery.Managers {
       project.SetProperty(RESTORE_RECURSIVE, "true");
       project.SetProperty(COPY_LOCAL_ASSEMBLIES, "true");
       if ("x86".Equals(project.GetPropertyValue("PlatformTarget"))) {
-        project.SetProperty("RuntimeIdentifier", "win-x86");
+        project.SetProperty(RUNTIME_IDENTIFIER, "win-x86");
       } else {
-        project.SetProperty("RuntimeIdentifier", WIN_X64);
+        project.SetProperty(RUNTIME_IDENTIFIER, WIN_X64);
       }
       project.SetProperty("ValidateExecutableReferencesMatchSelfContained", "false");
-      project.SetProperty("ContinueOnError", "true");
+      project.SetProperty(CONTINUE_ON_ERROR, "true");
       project.ReevaluateIfNecessary();
       buildProject(project, RESTORE);
 

@@ -179,7 +179,7 @@ namespace IBM.StaticAnalyzer.DotNetDiscovery.Providers {
         }
         return false;
       } else {
-        return getProperty(PROJECT_TYPE_GUIDS).Contains("349c5851-65df-11da-9384-00065b846f21");
+        return getProperty(PROJECT_TYPE_GUIDS).Contains(WEB_APP_GUID);
       }
     }
 

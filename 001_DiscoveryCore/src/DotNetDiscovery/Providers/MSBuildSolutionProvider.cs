@@ -35,7 +35,7 @@ namespace IBM.StaticAnalyzer.DotNetDiscovery.Providers {
         project_list.Add(path);
         lower_case.Add(path.ToLower());
 
-        if (!path.EndsWith(".vcxproj") && !path.EndsWith(".vcproj")) {
+        if (!path.EndsWith(CPP_PROJ_EXT) && !path.EndsWith(CPP_PROJ_EXT2)) {
           all_projects.Add(path);
         }
       }
@@ -55,8 +55,8 @@ namespace IBM.StaticAnalyzer.DotNetDiscovery.Providers {
               var index = project.LastIndexOf(".tmp_");
               if (index != -1) {
                 project = project.Substring(0, index);
-                var ipath1 = project + ".vcproj";
-                var ipath2 = project + ".vcxproj";
+                var ipath1 = project + CPP_PROJ_EXT2;
+                var ipath2 = project + CPP_PROJ_EXT;
                 for (int i = 0; i < lower_case.Count; i++) {
                   if (lower_case[i].IndexOf(ipath1) != -1 || lower_case[i].IndexOf(ipath2) != -1) {
                     if (!all_projects.Contains(project_list[i])) {
