@@ -25,7 +25,7 @@ namespace IBM.StaticAnalyzer.DotNetDiscovery.Loaders
             try
             {
                 string bufferContent = Microsoft.Build.BuildEngine.SolutionWrapperProject.Generate(m_solution_file, null, null);
-                XmlTextReader reader = new XmlTextReader(new MemoryStream(Encoding.Unicode.GetBytes(bufferContent.ToCharArray())));
+                XmlTextReader reader = new XmlTextReader(new MemoryStream(Encoding.Unicode.GetBytes(bufferContent)));
                 reader.DtdProcessing = DtdProcessing.Prohibit;
                 m_solution = ProjectCollection.GlobalProjectCollection.LoadProject(reader);
                 setSolutionDir();

@@ -159,7 +159,7 @@ namespace IBM.StaticAnalyzer.DotNetDiscovery.Managers {
 
       ClientBuildManager build_manager_precompile = new ClientBuildManager("/precompile", sourceDir, targetDir, client_build_parameter);
       try {
-        LogManager.Instance.log(new Message(MessageType.INFO, Messages.GetString("precompile.website", new string[] { sourceDir })));
+        LogManager.Instance.log(new Message(MessageType.INFO, Messages.GetString("precompile.website", sourceDir)));
         build_manager_precompile.PrecompileApplication(new PrecompileCallBack(), true);
       } catch (Exception exception) {
         LogManager.Instance.log(new Message(MessageType.ERROR, Messages.GetString("precompile.failed")), exception);
@@ -168,7 +168,7 @@ namespace IBM.StaticAnalyzer.DotNetDiscovery.Managers {
         build_manager_precompile.Unload();
       }
 
-      LogManager.Instance.log(new Message(MessageType.INFO, Messages.GetString("precompile.success", new string[] { targetDir })));
+      LogManager.Instance.log(new Message(MessageType.INFO, Messages.GetString("precompile.success", targetDir)));
       return true;
     }
 

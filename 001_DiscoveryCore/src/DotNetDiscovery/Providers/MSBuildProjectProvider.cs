@@ -29,9 +29,7 @@ namespace IBM.StaticAnalyzer.DotNetDiscovery.Providers {
     string IProjectProvider.getOutput() {
       string output = string.Empty;
 
-      bool is_core_app = isDotNetCore();
-
-      if (is_core_app) {
+      if (isDotNetCore()) {
         string publish_dir = Path.Combine(SABuildManager.Instance.PrecompileDir, getName_());
         SABuildManager.Instance.publishCoreApp(m_project, publish_dir);
 
@@ -87,8 +85,7 @@ namespace IBM.StaticAnalyzer.DotNetDiscovery.Providers {
           project_path = Path.Combine(project_dir, project_path);
         }
         IProjectProvider project_provider = new MSBuildProjectProvider(project_path);
-        string output = project_provider.getOutput();
-        reference_list.Add(output);
+        reference_list.Add(project_provider.getOutput());
       }
 
       return reference_list;

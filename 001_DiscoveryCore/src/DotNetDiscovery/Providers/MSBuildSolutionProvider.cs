@@ -44,7 +44,7 @@ namespace IBM.StaticAnalyzer.DotNetDiscovery.Providers {
         if (all_projects.Count == project_list.Count)
           break;
 
-        if (!item.Key.ToString().Contains(":")) {
+        if (!item.Key.Contains(":")) {
           foreach (var task in item.Value.Tasks) {
             if (task.Parameters.ContainsKey(PROJECTS_PARAMETER)) {
               string path = getProjectPath(task.Parameters[PROJECTS_PARAMETER]);
@@ -113,7 +113,7 @@ namespace IBM.StaticAnalyzer.DotNetDiscovery.Providers {
         try {
           File.Delete(cache);
         } catch (Exception exception) {
-          LogManager.Instance.log(new Message(MessageType.INFO, Messages.GetString("error.deleting.cache", new string[] { cache, exception.Message })));
+          LogManager.Instance.log(new Message(MessageType.INFO, Messages.GetString("error.deleting.cache", cache, exception.Message)));
         }
       }
     }

@@ -61,12 +61,12 @@ namespace IBM.StaticAnalyzer.DiscoveryBase.Logging
 
         private static string getLogsDir()
         {
-            string LOG_DIR_NAME = DotNetUtils.getLogsDir();
-            if (!Directory.Exists(LOG_DIR_NAME))
+            string logDir = DotNetUtils.getLogsDir();
+            if (!Directory.Exists(logDir))
             {
-                Directory.CreateDirectory(LOG_DIR_NAME);
+                Directory.CreateDirectory(logDir);
             }
-            return LOG_DIR_NAME;
+            return logDir;
         }
 
         private string getLogName()
