@@ -27,6 +27,18 @@ namespace DotNetDiscovery.Tests {
     }
 
     [Fact]
+    public void failingItemStillEndsTheLogSession() {
+      string dir = Directory.CreateDirectory(Run.folder()).FullName;
+      System.Environment.SetEnvironmentVariable("SOURCE_DATA_DIR", dir);
+      try {
+        Run.main(1, Path.Combine(dir, "missing.sln"));
+      } finally {
+        System.Environment.SetEnvironmentVariable("SOURCE_DATA_DIR", null);
+      }
+      Assert.EndsWith("**********END LOG SESSION**********\n", File.ReadAllText(Path.Combine(dir, "logs", "vs.log")));
+    }
+
+    [Fact]
     public void vsCheckerAnswersFromTheRegistry() {
       const string key = "SOFTWARE\\Microsoft\\DevDiv\\VS\\Servicing\\16.0";
       Registry.LocalMachine.DeleteSubKeyTree(key, false);

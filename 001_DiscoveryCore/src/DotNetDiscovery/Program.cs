@@ -39,9 +39,8 @@ namespace IBM.StaticAnalyzer.DotNetDiscovery {
       runner.setArgs(args.Skip(index).ToArray());
       try {
         return runner.run();
-      } catch (StaticAnalyzerException e) {
-        LogManager.Instance.log(new Message(MessageType.ERROR, e.Message));
-        LogManager.Instance.shutdown();
+      } catch (StaticAnalyzerException) {
+        // the runner has logged it and ended the log session
         return 1;
       }
     }

@@ -1,4 +1,5 @@
 using DiscoveryBase.Interfaces;
+using IBM.StaticAnalyzer.DiscoveryBase.Logging;
 
 namespace IBM.StaticAnalyzer.DiscoveryBase
 {
@@ -13,16 +14,26 @@ namespace IBM.StaticAnalyzer.DiscoveryBase
 
         int IRunner.run()
         {
-            foreach(string item in m_items)
+            try
             {
-                IReader reader = m_factory.getReader(item);
-                if(reader != null)
+                foreach(string item in m_items)
                 {
-                    m_writer.write(reader.getData());
+                    IReader reader = m_factory.getReader(item);
+                    if(reader != null)
+                    {
+                        m_writer.write(reader.getData());
+                    }
                 }
             }
-
-            IBM.StaticAnalyzer.DiscoveryBase.Logging.LogManager.Instance.shutdown();
+            catch (StaticAnalyzerException e)
+            {
+                LogManager.Instance.log(new Message(MessageType.ERROR, e.Message));
+                throw;
+            }
+            finally
+            {
+                IBM.StaticAnalyzer.DiscoveryBase.Logging.LogManager.Instance.shutdown();
+            }
             return 0;
         }
 
